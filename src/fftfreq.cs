@@ -51,8 +51,7 @@ namespace FFTPACK.Functions
             if (Double.IsNaN(n) || n < 0 || Math.Abs(n - (int)n) > Double.Epsilon)
                 throw new Exception("Length of window must be positive integer.");
             var d = arg2.obj.ToDouble();
-            // A spacing of zero passes this check and then gives a division by zero at the end.
-            if (Double.IsNaN(d) || d < 0)
+            if (Double.IsNaN(d) || d <= 0)
                 throw new Exception("Sample spacing must be positive real.");
             
             var res = new TMatrix(new TNumber[(int)n, 1]);

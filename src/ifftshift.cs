@@ -82,31 +82,21 @@ namespace FFTPACK.Functions
                 {
                     numbers[n - n1 + i, m - m1 + j] = _value[i, j];
                 }
-                // With one column no wrap is done, because j already equals m.
-                if (m > 1)
+                for (; j < m; j++)
                 {
-                    for (; j < m; j++)
-                    {
-                        numbers[n - n1 + i, j - m1] = _value[i, j];
-                    }
+                    numbers[n - n1 + i, j - m1] = _value[i, j];
                 }
             }
-            // The remaining rows move up to start at row 0. With one row this is skipped.
-            if (n > 1)
+            // The remaining rows move up to start at row 0.
+            for (; i < n; i++)
             {
-                for (; i < n; i++)
+                for (j = 0; j < m1; j++)
                 {
-                    for (j = 0; j < m1; j++)
-                    {
-                        numbers[i - n1, m - m1 + j] = _value[i, j];
-                    }
-                    if (m > 1)
-                    {
-                        for (; j < m; j++)
-                        {
-                            numbers[i - n1, j - m1] = _value[i, j];
-                        }
-                    }
+                    numbers[i - n1, m - m1 + j] = _value[i, j];
+                }
+                for (; j < m; j++)
+                {
+                    numbers[i - n1, j - m1] = _value[i, j];
                 }
             }
 
