@@ -50,7 +50,7 @@ namespace FFTPACK.Functions
         public static bool IsSupport(Entry value)
         {
             // Accepts one to three arguments, matching the three term infos registered above.
-            return value.ArgsCount < 4 && value.Text == SMathStudioFunctionName;
+            return value.ArgsCount > 0 && value.ArgsCount < 4 && value.Text == SMathStudioFunctionName;
         }
 
         public static bool TryEvaluateExpression(Entry value, Store context, out Entry result)

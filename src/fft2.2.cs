@@ -74,7 +74,7 @@ namespace FFTPACK.Functions
         {
             // Accepts one to three arguments; any larger count is left to the host.
             return 
-                value.ArgsCount < 4 && 
+                value.ArgsCount > 0 && value.ArgsCount < 4 && 
                 value.Text == SMathStudioFunctionName;
         }
 
@@ -96,7 +96,8 @@ namespace FFTPACK.Functions
 
             // matrix dimensions
             int n = _value.unit.GetLength(0);
-            // N and M start at the input's size and change only when a length argument is given.
+            // N and M start at the input's size; only a length argument greater than zero replaces
+            // them.
             int m = _value.unit.GetLength(1);
 
             int N = n;
@@ -107,6 +108,8 @@ namespace FFTPACK.Functions
             {
                 var _n = SMath.Math.Decision.NumericCalculation(value.Items[1], context);
                 var _nV = _n.obj as TMatrix;
+                double first;
+                double second;
 
                 // A two-element vector gives a row length and a column length; in row form they
                 // are read as [0,0] and [0,1], in column form as [0,0] and [1,0].
@@ -117,8 +120,8 @@ namespace FFTPACK.Functions
                         throw new Exception("Use a length value for each transformed axis.");
                     }
 
-                    N = (int)_nV[0, 0].obj.ToDouble();
-                    M = _nV.unit.GetLength(1) > 1 ? (int)_nV[0, 1].obj.ToDouble() : (int)_nV[1, 0].obj.ToDouble();
+                    first = _nV[0, 0].obj.ToDouble();
+                    second = _nV.unit.GetLength(1) > 1 ? _nV[0, 1].obj.ToDouble() : _nV[1, 0].obj.ToDouble();
                 }
                 else
                 {
@@ -130,8 +133,8 @@ namespace FFTPACK.Functions
                             throw new Exception("Use a length value for each transformed axis.");
                         }
 
-                        N = (int)_nS.matrix[0].obj.ToDouble();
-                        M = (int)_nS.matrix[1].obj.ToDouble();
+                        first = _nS.matrix[0].obj.ToDouble();
+                        second = _nS.matrix[1].obj.ToDouble();
                     }
                     else
                     {
@@ -139,8 +142,8 @@ namespace FFTPACK.Functions
                         var _nD = _n.obj as TDouble;
                         if (_nD != null)
                         {
-                            N = (int)_nD.D;
-                            M = N;
+                            first = _nD.D;
+                            second = first;
                         }
                         else
                         {
@@ -149,10 +152,21 @@ namespace FFTPACK.Functions
                     }
                 }
 
-                // N and M are already ints, so only negative lengths are caught here.
-                if (double.IsNaN(N) || double.IsNaN(M) || N < 0 || M < 0 || Math.Abs(N - (int)N) > double.Epsilon || Math.Abs(M - (int)M) > double.Epsilon)
+                // NaN, negative and fractional lengths are rejected; a zero keeps the input size on
+                // that axis.
+                if (double.IsNaN(first) || double.IsNaN(second) || first < 0 || second < 0 || Math.Abs(first - (int)first) > double.Epsilon || Math.Abs(second - (int)second) > double.Epsilon)
                 {
                     throw new Exception("Length of transformed axes must be positive integers.");
+                }
+
+                if ((int)first > 0)
+                {
+                    N = (int)first;
+                }
+
+                if ((int)second > 0)
+                {
+                    M = (int)second;
                 }
 
                 if (value.ArgsCount > 2)

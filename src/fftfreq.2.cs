@@ -57,7 +57,7 @@ namespace FFTPACK.Functions
         {
             // Accepts the window length alone or with a sample spacing.
             return
-                value.ArgsCount < 3 &&
+                value.ArgsCount > 0 && value.ArgsCount < 3 &&
                 value.Text == SMathStudioFunctionName;
         }
 
@@ -81,10 +81,9 @@ namespace FFTPACK.Functions
             }
             else
             {
-                // N must be a nonzero whole number; a negative N passes this check.
+                // N must be a positive whole number.
                 N = (double)tempT1;
-                // N can not be 0 but can be negative
-                if (Math.Abs(N) < double.Epsilon || N != (int)N || double.IsInfinity(N) || double.IsNaN(N))
+                if (N < 1 || N != (int)N || double.IsInfinity(N) || double.IsNaN(N))
                 {
                     throw new GeneralException(Errors.ArgumentMustBeReal1);
                 }

@@ -37,7 +37,7 @@ namespace FFTPACK.Functions
 
         public static bool IsSupport(Entry value)
         {
-            return value.ArgsCount <= 2 && value.Text == SMathStudioFunctionName;
+            return value.ArgsCount > 0 && value.ArgsCount <= 2 && value.Text == SMathStudioFunctionName;
         }
 
         public static bool TryEvaluateExpression(Entry value, Store context, out Entry result)

@@ -71,8 +71,8 @@ namespace FFTPACK.Functions
                 if (m > 1)
                 {
                     // Column 0 is read as the real part and column 1 as the imaginary part, giving
-                    // atan(im/re), so the value stays within plus or minus pi/2.
-                    numbers[i, 0] = ((TNumber)_value[i, 1] / _value[i, 0]).atan();
+                    // atan2(im, re), the angle in the right quadrant from -pi to pi.
+                    numbers[i, 0] = System.Math.Atan2(_value[i, 1].obj.ToDouble(), _value[i, 0].obj.ToDouble());
                 }
                 else
                 {

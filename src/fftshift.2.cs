@@ -82,32 +82,21 @@ namespace FFTPACK.Functions
                 {
                     numbers[i, j] = _value[n1 + i, m1 + j];
                 }
-                // With one column no wrap is done, because j already equals m when m2 is 0 or 1.
-                if (m > 1)
+                for (; j < m; j++)
                 {
-                    for (; j < m; j++)
-                    {
-                        numbers[i, j] = _value[n1 + i, j - m2];
-                    }
+                    numbers[i, j] = _value[n1 + i, j - m2];
                 }
             }
-            // The remaining rows take the first n1 input rows. With one row this step is skipped,
-            // as n2 is 0 and i already covers it.
-            if (n > 1)
+            // The remaining rows take the first n1 input rows.
+            for (; i < n; i++)
             {
-                for (; i < n; i++)
+                for (j = 0; j < m2; j++)
                 {
-                    for (j = 0; j < m2; j++)
-                    {
-                        numbers[i, j] = _value[i - n2, m1 + j];
-                    }
-                    if (m > 1)
-                    {
-                        for (; j < m; j++)
-                        {
-                            numbers[i, j] = _value[i - n2, j - m2];
-                        }
-                    }
+                    numbers[i, j] = _value[i - n2, m1 + j];
+                }
+                for (; j < m; j++)
+                {
+                    numbers[i, j] = _value[i - n2, j - m2];
                 }
             }
 

@@ -74,7 +74,7 @@ namespace FFTPACK.Functions
         {
             // Accepts one to three arguments; any larger count is left to the host.
             return
-                value.ArgsCount < 4 &&
+                value.ArgsCount > 0 && value.ArgsCount < 4 &&
                 value.Text == SMathStudioFunctionName;
         }
 
@@ -114,6 +114,7 @@ namespace FFTPACK.Functions
                 var tempTMat = temp.obj as TMatrix;
                 var tempTNum = temp.obj as TNumber;
                 var tempTSys = temp.obj as TSystem;
+                double length;
 
                 // The length may arrive as a 1x1 matrix, a one-element system or a plain number;
                 // every other type is rejected.
@@ -124,9 +125,7 @@ namespace FFTPACK.Functions
                         throw new Exception("Transform length must be a scalar.");
                     }
 
-                    // The cast truncates toward zero, so 5.7 becomes 5 before the integer check
-                    // below.
-                    n = (int)tempTMat.unit[0].obj.ToDouble();
+                    length = tempTMat.unit[0].obj.ToDouble();
                 }
                 else if(tempTSys != null)
                 {
@@ -135,22 +134,26 @@ namespace FFTPACK.Functions
                         throw new Exception("Transform length must be a scalar.");
                     }
 
-                    n = (int)tempTSys.matrix[0].obj.ToDouble();
+                    length = tempTSys.matrix[0].obj.ToDouble();
                 }
                 else if (tempTNum != null)
                 {
-                    n = (int)tempTNum.ToDouble();
+                    length = tempTNum.ToDouble();
                 }
                 else
                 {
                     throw new GeneralException(Errors.ArgumentMustBeReal1);
                 }
 
-                // Because n is already an int, the NaN and fraction tests cannot fire here; only a
-                // negative length is rejected.
-                if (double.IsNaN(n) || n < 0 || Math.Abs(n - (int)n) > double.Epsilon)
+                // NaN, negative and fractional lengths are rejected; zero keeps the input length.
+                if (double.IsNaN(length) || length < 0 || Math.Abs(length - (int)length) > double.Epsilon)
                 {
                     throw new Exception("Length of transformed axis must be positive integer.");
+                }
+
+                if ((int)length > 0)
+                {
+                    n = (int)length;
                 }
 
                 if (value.ArgsCount > 2)
@@ -169,9 +172,9 @@ namespace FFTPACK.Functions
             }
 
             // input matrix dimension
-            int inDim = _value.unit.Length;
-            // A matrix with at most two elements is treated as one row of real part and imaginary
-            // part; a longer column is read as complex entries.
+            int inDim = _value.unit.GetLength(1);
+            // A two-column matrix holds the real parts and the imaginary parts; one column is read as
+            // complex entries.
             if (inDim > 2)
             {
                 throw new Exception("Input matrix must have a maximum dimension of 2.");
@@ -207,8 +210,8 @@ namespace FFTPACK.Functions
                 numbers[i, 0] = new TComplex(input[i].Re, input[i].Im);
             }
 
-            // Orthonormal output divides by sqrt(n); otherwise by n, so ifft(fft(x)) scaling
-            // depends on how fft scaled its output.
+            // Orthonormal output divides by sqrt(n); otherwise by n, so ifft of an unscaled fft
+            // returns the input.
             if (norm == NormType.Ortho)
             {
                 result = Entry.Create(

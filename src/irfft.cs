@@ -74,7 +74,7 @@ namespace FFTPACK.Functions
         {
             // Accepts one to three arguments; any larger count is left to the host.
             return
-                value.ArgsCount < 4 &&
+                value.ArgsCount > 0 && value.ArgsCount < 4 &&
                 value.Text == SMathStudioFunctionName;
         }
 
