@@ -16,35 +16,23 @@ namespace FFTPACK.Functions
 
         public static TermInfo GetTermInfo1()
         {
-            var sMathStudioFunctionName = SMathStudioFunctionName;
-            var termType = TermType.Function;
-            var description = "One-dimensional forward Fast Fourier Transform.";
-            var functionSections = FunctionSections.Normal;
-            var visible = true;
-            var argumentInfos = new[]{new ArgumentInfo(ArgumentSections.Vector)};
-            return new TermInfo(sMathStudioFunctionName, termType, description, functionSections, visible, argumentInfos);
+            return new TermInfo(SMathStudioFunctionName, TermType.Function,
+                "One-dimensional forward Fast Fourier Transform.", FunctionSections.Normal, true,
+                new[] { new ArgumentInfo(ArgumentSections.Vector) });
         }
 
         public static TermInfo GetTermInfo2()
         {
-            var sMathStudioFunctionName = SMathStudioFunctionName;
-            var termType = TermType.Function;
-            var description = "One-dimensional \"2:number\"-point forward Fast Fourier Transform of \"1:matrix\" input. If \"2:number\" is smaller than the length of the input, the input is cropped; if it is larger, the input is padded with zeros.";
-            var functionSections = FunctionSections.Normal;
-            var visible = true;
-            var argumentInfos = new[]{new ArgumentInfo(ArgumentSections.Vector), new ArgumentInfo(ArgumentSections.Number)};
-            return new TermInfo(sMathStudioFunctionName, termType, description, functionSections, visible, argumentInfos);
+            return new TermInfo(SMathStudioFunctionName, TermType.Function,
+                "One-dimensional \"2:number\"-point forward Fast Fourier Transform of \"1:matrix\" input. If \"2:number\" is smaller than the length of the input, the input is cropped; if it is larger, the input is padded with zeros.", FunctionSections.Normal, true,
+                new[] { new ArgumentInfo(ArgumentSections.Vector), new ArgumentInfo(ArgumentSections.Number) });
         }
 
         public static TermInfo GetTermInfo3()
         {
-            var sMathStudioFunctionName = SMathStudioFunctionName;
-            var termType = TermType.Function;
-            var description = "One-dimensional \"2:number\"-point forward Fast Fourier Transform of \"1:matrix\" input and \"3:string\" output normalization. If \"2:number\" is smaller than the length of the input, the input is cropped; if it is larger, the input is padded with zeros.";
-            var functionSections = FunctionSections.Normal;
-            var visible = true;
-            var argumentInfos = new[]{new ArgumentInfo(ArgumentSections.Vector), new ArgumentInfo(ArgumentSections.Number), new ArgumentInfo(ArgumentSections.String)};
-            return new TermInfo(sMathStudioFunctionName, termType, description, functionSections, visible, argumentInfos);
+            return new TermInfo(SMathStudioFunctionName, TermType.Function,
+                "One-dimensional \"2:number\"-point forward Fast Fourier Transform of \"1:matrix\" input and \"3:string\" output normalization. If \"2:number\" is smaller than the length of the input, the input is cropped; if it is larger, the input is padded with zeros.", FunctionSections.Normal, true,
+                new[] { new ArgumentInfo(ArgumentSections.Vector), new ArgumentInfo(ArgumentSections.Number), new ArgumentInfo(ArgumentSections.String) });
         }
 
         public static bool IsSupport(Entry value)

@@ -15,24 +15,16 @@ namespace FFTPACK.Functions
 
         public static TermInfo GetTermInfo1()
         {
-            var sMathStudioFunctionName = SMathStudioFunctionName;
-            var termType = TermType.Function;
-            var description = "Return the Discrete Fourier Transform sample frequencies for a \"1:number\" window length.";
-            var functionSections = FunctionSections.Normal;
-            var visible = true;
-            var argumentInfos = new[]{new ArgumentInfo(ArgumentSections.Number)};
-            return new TermInfo(sMathStudioFunctionName, termType, description, functionSections, visible, argumentInfos);
+            return new TermInfo(SMathStudioFunctionName, TermType.Function,
+                "Return the Discrete Fourier Transform sample frequencies for a \"1:number\" window length.", FunctionSections.Normal, true,
+                new[] { new ArgumentInfo(ArgumentSections.Number) });
         }
 
         public static TermInfo GetTermInfo2()
         {
-            var sMathStudioFunctionName = SMathStudioFunctionName;
-            var termType = TermType.Function;
-            var description = "Return the Discrete Fourier Transform sample frequencies for a \"1:number\" window length with \"2:number\" sample spacing.";
-            var functionSections = FunctionSections.Normal;
-            var visible = true;
-            var argumentInfos = new[]{new ArgumentInfo(ArgumentSections.Number), new ArgumentInfo(ArgumentSections.Number)};
-            return new TermInfo(sMathStudioFunctionName, termType, description, functionSections, visible, argumentInfos);
+            return new TermInfo(SMathStudioFunctionName, TermType.Function,
+                "Return the Discrete Fourier Transform sample frequencies for a \"1:number\" window length with \"2:number\" sample spacing.", FunctionSections.Normal, true,
+                new[] { new ArgumentInfo(ArgumentSections.Number), new ArgumentInfo(ArgumentSections.Number) });
         }
 
         public static bool IsSupport(Entry value)
