@@ -50,7 +50,6 @@ namespace FFTPACK.Functions
             
             var len1 = matrix1.unit.GetLength(0);
             var len2 = matrix1.unit.GetLength(1);
-            var ndSigShape = matrix1.unit.Length;
 
             //defaults
             var fftN = len1;

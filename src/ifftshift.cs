@@ -63,13 +63,11 @@ namespace FFTPACK.Functions
             int n = _value.unit.GetLength(0);
             int m = _value.unit.GetLength(1);
 
-            // n1 is the smaller half, e.g. n = 5 gives n1 = 2 and n2 = 3: the reverse of
-            // fftshift's split, so the two cancel for odd lengths.
+            // n1 is the smaller half, e.g. n = 5 gives n1 = 2: the reverse of fftshift's split,
+            // so the two cancel for odd lengths.
             int n1 = n - (int)((double)n / 2.0 + 0.5);
-            int n2 = n - n1;
 
             int m1 = m - (int)((double)m / 2.0 + 0.5);
-            int m2 = m - m1;
 
             TNumber[,] numbers = new TNumber[n, m];
             int i, j;

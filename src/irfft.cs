@@ -97,8 +97,6 @@ namespace FFTPACK.Functions
             // matrix dimensions
             int rows = _value.unit.GetLength(0);
             int cols = _value.unit.GetLength(1);
-            // dimensions
-            int numberOfDimensions = _value.unit.Length;
 
             // output point number
             int n = (rows - 1) * 2;
@@ -155,7 +153,7 @@ namespace FFTPACK.Functions
                     input[i].Im = _value.unit[i, 0].Im().obj.ToDouble();
                 }
 
-                double[] _results = new double[0];
+                double[] _results;
                 fft.bt(input, out _results);
 
                 numbers = new TNumber[_results.Length, 1];
@@ -180,7 +178,7 @@ namespace FFTPACK.Functions
                 }
 
                 
-                double[] _results = new double[0];
+                double[] _results;
                 fft.bt(input, out _results);
 
                 // Two-column input gives two-column output with a zero imaginary column, matching

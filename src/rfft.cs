@@ -97,8 +97,6 @@ namespace FFTPACK.Functions
             // matrix dimensions
             int rows = _value.unit.GetLength(0);
             int cols = _value.unit.GetLength(1);
-            // dimensions
-            int numberOfDimensions = _value.unit.Length;
 
             // output point number
             int n = rows;
@@ -150,7 +148,7 @@ namespace FFTPACK.Functions
                 RealDoubleFFT fft = new RealDoubleFFT(n);
 
                 // calculate forward
-                Complex[] results = new Complex[0];
+                Complex[] results;
 
                 fft.ft(input, out results);
 
