@@ -127,7 +127,7 @@ namespace FFTPACK.Functions
             // Orthonormal output divides by the square root of the plan's norm factor; for a
             // length of 16 this is a division by 4.
             if (normtype == NormType.Ortho)
-                result = Entry.Create((new TMatrix(res) / new TComplex((double)Math.Sqrt(ft.NormFactor))).obj.ToTerms());
+                result = Entry.Create((new TMatrix(res) / new TComplex(Math.Sqrt(ft.NormFactor))).obj.ToTerms());
             else
                 result = Entry.Create(new TMatrix(res).ToTerms());
 

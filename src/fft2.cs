@@ -83,8 +83,7 @@ namespace FFTPACK.Functions
                     else
                     {
                         // A single number applies the same length to both axes.
-                        var xdouble = (TDouble)arg.obj.ToDouble();
-                        argN2 = xdouble.D;
+                        argN2 = arg.obj.ToDouble();
                         argN1 = argN2;
                     }
                 }
@@ -142,7 +141,7 @@ namespace FFTPACK.Functions
             // Orthonormal scaling divides by the square root of the total element count; an 8-by-2
             // output is divided by 4.
             if (normtype == NormType.Ortho)
-                result = Entry.Create((new TMatrix(res) / new TComplex((double)Math.Sqrt(fftN2 * fftN1))).obj.ToTerms());
+                result = Entry.Create((new TMatrix(res) / new TComplex(Math.Sqrt(fftN2 * fftN1))).obj.ToTerms());
             else
                 result = Entry.Create(new TMatrix(res).ToTerms());
 

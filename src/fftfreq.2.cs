@@ -127,7 +127,7 @@ namespace FFTPACK.Functions
             for (; k < (int)N; k++)
             {
                 // For N = 4, d = 1, k = 3 gives (-4+3)/4 = -0.25.
-                numbers[k, 0] = (double)(-(int)N + k) / (N * d);
+                numbers[k, 0] = (-(int)N + k) / (N * d);
             }
 
             result = Entry.Create(new TMatrix(numbers).obj.ToTerms());

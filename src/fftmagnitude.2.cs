@@ -77,7 +77,7 @@ namespace FFTPACK.Functions
                     // With two or more columns, column 0 is taken as the real part and column 1 as
                     // the imaginary part, combined as hypot, e.g. 3 and 4 give 5. Any later
                     // columns are ignored.
-                    numbers[i, 0] = ((TNumber)numbers[i, 0]).Hypot(_value[i, 1].Magnitude()).obj.ToTerms().LastOrDefault().obj as TNumber;
+                    numbers[i, 0] = numbers[i, 0].Hypot(_value[i, 1].Magnitude()).obj.ToTerms().LastOrDefault().obj as TNumber;
                 }
             }
 

@@ -65,10 +65,10 @@ namespace FFTPACK.Functions
             
             // n1 is the larger half when rounded up, e.g. n = 5 gives n1 = 3 and n2 = 2, so the
             // last n2 rows move to the top.
-            int n1 = (int)((double)n / 2.0 + 0.5);
+            int n1 = (int)(n / 2.0 + 0.5);
             int n2 = n - n1;
 
-            int m1 = (int)((double)m / 2.0 + 0.5);
+            int m1 = (int)(m / 2.0 + 0.5);
             int m2 = m - m1;
 
             TNumber[,] numbers = new TNumber[n, m];

@@ -121,9 +121,9 @@ namespace FFTPACK.Functions
             // the input; ortho divides by its square root on both sides instead, e.g. 4 for a
             // length of 16.
             if (normtype == NormType.Ortho)
-                result = Entry.Create((new TMatrix(res) / new TComplex((double)Math.Sqrt(ft.NormFactor))).obj.ToTerms());
+                result = Entry.Create((new TMatrix(res) / new TComplex(Math.Sqrt(ft.NormFactor))).obj.ToTerms());
             else 
-                result = Entry.Create((new TMatrix(res) / new TComplex((double)ft.NormFactor)).obj.ToTerms());
+                result = Entry.Create((new TMatrix(res) / new TComplex(ft.NormFactor)).obj.ToTerms());
 
             return true;
         }

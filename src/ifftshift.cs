@@ -65,9 +65,9 @@ namespace FFTPACK.Functions
 
             // n1 is the smaller half, e.g. n = 5 gives n1 = 2: the reverse of fftshift's split,
             // so the two cancel for odd lengths.
-            int n1 = n - (int)((double)n / 2.0 + 0.5);
+            int n1 = n - (int)(n / 2.0 + 0.5);
 
-            int m1 = m - (int)((double)m / 2.0 + 0.5);
+            int m1 = m - (int)(m / 2.0 + 0.5);
 
             TNumber[,] numbers = new TNumber[n, m];
             int i, j;

@@ -202,7 +202,7 @@ namespace FFTPACK.Functions
                 result = Entry.Create(
                     (
                     new TMatrix(numbers) /
-                    (TComplex)System.Math.Sqrt((double)(fft.NormFactor))
+                    (TComplex)System.Math.Sqrt(fft.NormFactor)
                      ).obj.ToTerms());
             }
             else
@@ -210,7 +210,7 @@ namespace FFTPACK.Functions
                 result = Entry.Create(
                     (
                     new TMatrix(numbers) /
-                    (TComplex)((double)(fft.NormFactor))
+                    (TComplex)fft.NormFactor
                      ).obj.ToTerms());
             }
 
