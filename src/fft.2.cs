@@ -160,12 +160,12 @@ namespace FFTPACK.Functions
                 {
                     // The text is compared after quotes and spaces are removed and case is folded,
                     // so "Ortho" and " ortho " both select orthonormal scaling.
-                    var temp2 = SMath.Math.Decision.NumericCalculation(value.Items[2], context).obj as TDouble;
+                    var normArgument = SMath.Math.Decision.NumericCalculation(value.Items[2], context).obj as TDouble;
                     // get output normalization
                     if (
-                        temp2 != null &&
-                        temp2.isText &&
-                        temp2.Text.Replace("\"", "").Replace(" ", "").ToLowerInvariant() == "ortho")
+                        normArgument != null &&
+                        normArgument.isText &&
+                        normArgument.Text.Replace("\"", "").Replace(" ", "").ToLowerInvariant() == "ortho")
                     {
                         norm = NormType.Ortho;
                     }

@@ -173,12 +173,12 @@ namespace FFTPACK.Functions
                 {
                     // Quotes and spaces are stripped and case is folded, so any spelling of
                     // "ortho" selects sqrt(M*N) scaling.
-                    var temp2 = SMath.Math.Decision.NumericCalculation(value.Items[2], context).obj as TDouble;
+                    var normArgument = SMath.Math.Decision.NumericCalculation(value.Items[2], context).obj as TDouble;
                     // get output normalization
                     if (
-                        temp2 != null &&
-                        temp2.isText &&
-                        temp2.Text.Replace("\"", "").Replace(" ", "").ToLowerInvariant() == "ortho")
+                        normArgument != null &&
+                        normArgument.isText &&
+                        normArgument.Text.Replace("\"", "").Replace(" ", "").ToLowerInvariant() == "ortho")
                     {
                         norm = NormType.Ortho;
                     }
