@@ -200,7 +200,7 @@ namespace FFTPACK.Functions
                 }
             }
 
-            // FFT over columns
+            // FFT of each row
             for (int i = 0; i < N; i++)
             {
                 Complex[] tempR = new Complex[M];
@@ -220,7 +220,7 @@ namespace FFTPACK.Functions
                 }
             }
 
-            // FFT over rows
+            // FFT of each column
             TNumber[,] numbers = new TNumber[N, M];
             for (int i = 0; i < M; i++)
             {
