@@ -135,7 +135,6 @@ namespace FFTPACK.Functions
             // build FFT object
             RealDoubleFFT fft = new RealDoubleFFT(n);
 
-            // input point number
             TNumber[,] numbers;
 
             // Input points needed for n real outputs: n = 8 gives 5, n = 7 gives 4. Extra rows are
